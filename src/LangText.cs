@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Replaces the TextMesh content with its translation once, then removes this component so the text
+/// is not translated again.
+/// </summary>
+[RequireComponent(typeof(TextMesh))]
+public class LangText : MonoBehaviour
+{
+
+    void Start()
+    {
+
+        TextMesh tm = GetComponent<TextMesh>();
+
+        string str = LanguageData.GetText(tm.text);
+        tm.text = str;
+
+        Destroy(this);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This has no behaviour.
+/// </summary>
+public class MainController : MonoBehaviour
+{
+}
