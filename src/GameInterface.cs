@@ -161,14 +161,14 @@ public class GameInterface : MonoBehaviour
 	IEnumerator adShow() 
 	{
 		Global.adAvailable = true;
-		Debug.Log("AAAAA " + AdManager.instance.IsInterstitialAdReady() + " " + Global.gameCount + MoPubUniversal.IsInterstitialReady("YOUR_MOPUB_AD_UNIT_ID"));
+		Debug.Log("AAAAA " + AdManager.instance.IsInterstitialAdReady() + " " + Global.gameCount + MoPubUniversal.IsInterstitialReady(AdManager.inGameAdUnitId));
 		AdLoader.Show();
 
 		yield return new WaitForSeconds(0.5f);
 
 		// An interstitial is tried only when the game count is odd; otherwise the close callback
 		// is cleared so nothing runs later.
-		if(Global.gameCount % 2 == 1 && MoPubUniversal.IsInterstitialReady("YOUR_MOPUB_AD_UNIT_ID"))
+		if(Global.gameCount % 2 == 1 && MoPubUniversal.IsInterstitialReady(AdManager.inGameAdUnitId))
 		{
 			Debug.Log("AAAAA " + AdManager.instance.IsInterstitialAdReady() + " " + Global.gameCount);
 			AdManager.instance.ShowInGameInterstitialAfterDelay();

@@ -93,6 +93,7 @@ public class MenuController : MonoBehaviour
         SetMusicVolume(PlayerPrefs.GetFloat(Global.PlayerPrefsName.musicVolume, 0.5f));
         musicAudioSource.Play();
         panes[currentPainIndex].SetActive(true);
+        Shine.instance.StartShining();
 
         if (!Global.justRated)
         {

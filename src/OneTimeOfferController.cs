@@ -1,12 +1,11 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The class name differs from the file name.
 /// </summary>
 public class OneTimeOfferController : MonoBehaviour {
 
-	public Button buyButton;
+	public TierButton buyButton;
 
 	[System.NonSerialized]
 	public ResultWindow resultWindow;
