@@ -9,11 +9,12 @@ public static class Commands
 {
     const float frame = 1f / 60f;
 
-    // Registers the scenes, opens the prefs file (none: in memory) and shows the first scene's frame.
+    // Registers the scenes, opens the prefs file (none: they stay in memory) and shows the first
+    // scene's frame.
     public static void Start(string prefsFile)
     {
         Scenes.Register();
-        PlayerPrefs.Open(prefsFile);
+        if (prefsFile != null) PlayerPrefs.Open(prefsFile);
         Host.LoadFirstScene("loader");
         Host.Step(frame);
     }
@@ -90,16 +91,14 @@ public static class Commands
         lines.Add("scene " + Application.loadedLevelName);
         lines.Add(string.Format(CultureInfo.InvariantCulture, "fog {0} from {1} to {2}", RenderSettings.fogColor, RenderSettings.fogStartDistance, RenderSettings.fogEndDistance));
         lines.Add("cursor " + (Screen.showCursor ? "shown" : "hidden") + (Screen.lockCursor ? " locked" : " free"));
-        foreach (GameObject root in Host.Roots()) Describe(root, 0, lines);
+        List<string> objects = new List<string>();
+        foreach (GameObject root in Host.Roots()) Describe(root, 0, objects);
         // Objects alike in a row, such as missiles, make one line.
-        for (int i = lines.Count - 1, same = 1; i > 0; i--)
+        for (int i = 0, same = 1; i < objects.Count; i++, same++)
         {
-            if (lines[i] == lines[i - 1].Split(new[] { " x " }, StringSplitOptions.None)[0])
-            {
-                lines[i - 1] = lines[i] + " x " + ++same;
-                lines.RemoveAt(i);
-            }
-            else same = 1;
+            if (i + 1 < objects.Count && objects[i + 1] == objects[i]) continue;
+            lines.Add(same > 1 ? objects[i] + " x " + same : objects[i]);
+            same = 0;
         }
         return lines;
     }

@@ -85,7 +85,7 @@ public class ShopManager : MonoBehaviour
 	/// </summary>
 	public void VideoWatched()
 	{
-		PlayerPrefs.SetString(TimeKey(videoType), DateTime.Now.ToBinary().ToString());
+		PlayerPrefs.SetString(TimeKey(videoType), DateTime.Now.Ticks.ToString());
 		if (purchaseAction != null)
 		{
 			purchaseAction(videoType);
@@ -151,7 +151,7 @@ public class ShopManager : MonoBehaviour
 	/// </summary>
 	public TimeSpan GetDeltaTime(string time)
 	{
-		return DateTime.Now - DateTime.FromBinary(long.Parse(time));
+		return DateTime.Now - new DateTime(long.Parse(time));
 	}
 
 	/// <summary>
