@@ -116,7 +116,8 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    // Cameras are orthographic here: screen points map linearly onto the plane in front of them.
+    // Cameras are orthographic here: screen points map linearly onto the plane in front of them. The
+    // main camera is the scene's first.
     public class Camera : Component
     {
         public float orthographicSize = 5f;
