@@ -98,6 +98,10 @@ public class SurvivalWavesController : WavesController {
 	
 	public override void EnemyKilled (GameObject enemy)
 	{
+		// Only the first report of a living enemy counts, and none once the game is over.
+		if(Global.gameOver || !enemyList.Contains(enemy)){
+			return;
+		}
 		enemyList.Remove(enemy);
 		PlayerController.instance.points += enemy.GetComponent<EnemyController>().points;
 		

@@ -108,8 +108,8 @@ public abstract class GameTest : IDisposable
         return WavesController.instance.enemyList.ToArray().Cast<GameObject>().Select(e => e.GetComponent<EnemyController>());
     }
 
-    // Every living enemy dies as it comes, until the window opens.
-    protected static void KillUntil(Func<bool> done, float seconds = 120f)
+    // Every living enemy dies as it comes, until the window opens; the dead are gathered in killed.
+    protected static void KillUntil(Func<bool> done, float seconds = 120f, ICollection<EnemyController> killed = null)
     {
         for (int i = 0; i < seconds * 60 && !done(); i++)
         {
@@ -117,6 +117,7 @@ public abstract class GameTest : IDisposable
             List<EnemyController> shot = Enemies().Where(e => e.hp > 0 && e.gameObject.activeSelf).ToList();
             Host.Step(1f / 60f);
             foreach (EnemyController enemy in shot) enemy.SetDamage(100000);
+            if (killed != null) shot.ForEach(killed.Add);
         }
         Assert.True(done());
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -285,20 +286,23 @@ public class JobTests : GameTest
         StartGame();
         ToStages("SelectSurvival");
         Assert.IsType<SurvivalWavesController>(WavesController.instance);
-        KillUntil(() => PlayerController.instance.points >= 100);
-        Commands.Wait(90);
-        string score = Text("Score");
-        Assert.Matches("^Your score: [1-9][0-9]+$", score);
-        Assert.Equal(score, "Your score: " + PlayerPrefs.GetInt(Global.PlayerPrefsName.score));
-
-        GPSAndroid.SignIn();
-        Tap("Restart");
-        KillUntil(() => PlayerController.instance.points >= 50);
         Commands.Wait(90);
         Assert.True(Active("LoseWindowSurvival"));
-        Assert.Equal(score, "Your score: " + PlayerPrefs.GetInt(Global.PlayerPrefsName.score));
+        Assert.Equal("Your score: 0", Text("Score"));
+        Assert.Equal(0, PlayerPrefs.GetInt(Global.PlayerPrefsName.score, -1));
+
+        // Each killed enemy's points count once; the enemies cleared at the loss add nothing.
+        GPSAndroid.SignIn();
+        Tap("Restart");
+        HashSet<EnemyController> killed = new HashSet<EnemyController>();
+        KillUntil(() => PlayerController.instance.points >= 50, 120f, killed);
+        Commands.Wait(90);
+        Assert.True(Active("LoseWindowSurvival"));
+        int points = killed.Sum(enemy => enemy.points);
+        Assert.Equal("Your score: " + points, Text("Score"));
+        Assert.Equal(0, PlayerPrefs.GetInt(Global.PlayerPrefsName.score));
         GPSAndroid.ShowLeaderboards();
-        Assert.Equal("  survival: " + Text("Score").Substring("Your score: ".Length), printed.Last());
+        Assert.Equal("  survival: " + points, printed.Last());
     }
 
     [Fact]
