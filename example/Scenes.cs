@@ -121,7 +121,7 @@ public static class Scenes
     static void Loader()
     {
         Loader loader = new GameObject("Loader").AddComponent<Loader>();
-        loader.loadingText = Text("LoadingText", null, 0, 0);
+        loader.loadingText = Text("LoadingText", loader.gameObject, 0, 0);
         AdManager ads = new GameObject("AdManager").AddComponent<AdManager>();
         ads.entryInterstitialDelay = 1f;
         ads.inGameInterstitialDelay = 1f;

@@ -28,8 +28,10 @@ public class JobTests : GameTest
             Assert.InRange((date - DateTime.Now).TotalHours, 4, 7 * 24 + 4);
         }
 
-        Commands.Wait(2);
+        Commands.Wait(0.5f);
         Assert.Equal("menu", Application.loadedLevelName);
+        Assert.Equal("LOADING..", Text("LoadingText"));
+        Commands.Wait(1.5f);
         Assert.Contains("[MoPub] interstitial " + AdManager.entryAdUnitId + " shown and closed", printed);
         Assert.True(Global.loaderDone);
         Assert.False(Active("InputCover"));
