@@ -268,6 +268,7 @@ public class MenuController : MonoBehaviour
         panes[currentPainIndex].SetActive(false);
         currentPainIndex = 2;
         panes[currentPainIndex].SetActive(true);
+        panes[currentPainIndex].GetComponent<ShopController>().UpdateButtons();
         topBar.SetActive(true);
         BackAction = PreviousPane;
 

@@ -155,6 +155,10 @@ public class JobTests : GameTest
         StartGame(4.5f);
         Tap("NextPain");
         Commands.Wait(1);
+        Tap("SelectNormal");
+        Commands.Wait(1);
+        Tap("Back");
+        Commands.Wait(1);
         PurchaseBar bar = Find<PurchaseBar>("PurchaseBar");
         Assert.Equal(-6f, bar.transform.localPosition.x, 2);
         Assert.Equal("WEAPON II", bar.bottomText.text);
@@ -167,6 +171,9 @@ public class JobTests : GameTest
         Commands.Wait(1);
         Assert.Equal(-6f, bar.transform.localPosition.x, 2);
         Assert.Equal("GRENADE II", bar.bottomText.text);
+        Tap("Back");
+        Tap("Armory");
+        Assert.Matches("^09:5[0-9]$", Find<ActiveButton>("WatchLeft").text.text);
     }
 
     [Fact]
