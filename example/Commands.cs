@@ -83,8 +83,8 @@ public static class Commands
         Host.Step(frame);
     }
 
-    // The scene, fog and cursor, then every active object by depth with its text, the screen point of
-    // a button (fractions of width and height) and a scale that is not 1.
+    // The scene, fog and cursor, then every active object by depth with its text, a colour that is not
+    // white, the screen point of a button (fractions of width and height) and a scale that is not 1.
     public static List<string> Show()
     {
         List<string> lines = new List<string>();
@@ -109,6 +109,8 @@ public static class Commands
         string line = new string(' ', depth * 2) + go.name;
         TextMesh text = go.GetComponent<TextMesh>();
         if (text != null) line += " \"" + text.text.Replace("\n", "\\n") + "\"";
+        Renderer renderer = go.GetComponent<Renderer>();
+        if (renderer != null && !renderer.material.color.Equals(Color.white)) line += " " + renderer.material.color;
         if (go.GetComponent<BoxCollider>() != null && TouchManager.instance != null && go.layer == TouchManager.instance.gameObject.layer)
         {
             Vector3 point = TouchManager.instance.GetInterfaceCamera().WorldToScreenPoint(go.transform.position);

@@ -104,7 +104,7 @@ public class GameInterface : MonoBehaviour
 
 		fadeController.Fade(true, 2);
 
-		if(Global.currentLevelIndex < 10)
+		if(Global.currentLevelIndex < 10 || Global.survival)
 		{
 			sandbaxRenderer.material.color = new Color(255/255f, 212/255f, 158/255f);
 		}

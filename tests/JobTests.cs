@@ -461,7 +461,7 @@ public class JobTests : GameTest
     [InlineData(5, false, 147, "day lightmap", 255, false)]
     [InlineData(15, false, 7, "sunset lightmap", 101, false)]
     [InlineData(25, false, 22, "fog lightmap", 109, true)]
-    [InlineData(25, true, 147, "day lightmap", 109, false)]
+    [InlineData(25, true, 147, "day lightmap", 255, false)]
     public void LookAndFeelFollowsTheLevelRange(int level, bool survival, int fogRed, string lightmap, int sandbagsRed, bool rain)
     {
         StartGame();
