@@ -212,8 +212,9 @@ public class EnemyController : MonoBehaviour
             return;
         }
 
-		// Dropping below y = -0.25 counts as a death.
-		if (transform.position.y < -0.25f) {
+		// Dropping below y = -0.25 counts as a death, once.
+		if (transform.position.y < -0.25f && hp > 0f) {
+			hp = 0f;
 			Dead();
 			return;
 		}

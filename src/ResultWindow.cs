@@ -109,13 +109,14 @@ public class ResultWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// This hides the offer, restores the result window and resumes the navigation that the offer
-    /// interrupted.
+    /// This hides the offer, restores the result window and its Back key, and resumes the navigation
+    /// that the offer interrupted.
     /// </summary>
     public void CloseOneTimeOffer()
     {
         gameObject.SetActive(true);
         oneTimeOfferWindow.gameObject.SetActive(false);
+        GameInterface.instance.BackAction = type == ResultType.win ? (Action)OpenMap : GameInterface.instance.Menu;
         if (actionAfterOneTimeOffer != null)
         {
             actionAfterOneTimeOffer();

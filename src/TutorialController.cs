@@ -99,7 +99,11 @@ public class TutorialController : Touchable {
 
     public override void OnTouchDown(Vector2 pos)
     {
-        NextStep();
+        // As for the timer, a tap while EndTutorial is pending has no step left to show.
+        if (!end)
+        {
+            NextStep();
+        }
     }
 
     void EndTutorial()

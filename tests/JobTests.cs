@@ -221,6 +221,7 @@ public class JobTests : GameTest
         Assert.Equal("Tap to use grenade", Text("TutorialText"));
         Assert.Null(WavesController.instance);
         Tap("Tutorial");
+        Tap("Tutorial");
         Commands.Wait(1.1f);
         Assert.False(Active("Tutorial"));
         Assert.NotNull(WavesController.instance);
@@ -238,6 +239,18 @@ public class JobTests : GameTest
         Assert.Contains(Navigator.dots, dot => dot != null);
         Commands.Wait(5);
         Assert.InRange(first.transform.position.z, 10, 20);
+
+        // One shot hurts the enemy in its way once.
+        EnemyController[] enemies = Enemies().ToArray();
+        float hp = enemies.Sum(e => e.hp);
+        Commands.Hold(0.9f, 0.5f, 0);
+        Commands.Wait(0.1f);
+        Assert.Equal(hp - GunController.instance.damage, enemies.Sum(e => e.hp));
+
+        // An enemy that falls below the ground dies once and fades out.
+        first.transform.position = new Vector3(first.transform.position.x, -1, first.transform.position.z);
+        Commands.Wait(1.9f);
+        Assert.InRange((float)first.GetComponent<EnemyController>().render.material.GetProperty("_DissolvePower"), 0.25f, 0.5f);
 
         int lowest = 60;
         for (int i = 0; i < 60 * 60 && !GameInterface.instance.winWindow.activeSelf; i++)
@@ -346,6 +359,19 @@ public class JobTests : GameTest
         Assert.False(Active("WinWindow"));
         Assert.Equal("$4.99", Text("Price"));
         Tap("CloseOneTimeOffer");
+        Commands.Wait(0.1f);
+        Assert.Equal("menu", Application.loadedLevelName);
+        Assert.True(Active("StagesPane"));
+
+        // On the 10th game, after the offer and the board, Back goes to the map.
+        Global.gameCount = 9;
+        Tap("Stage1");
+        Tap("Stage1");
+        KillUntil(() => Active("WinWindow"));
+        Tap("Leaderboards");
+        Tap("CloseOneTimeOffer");
+        Assert.Equal("[Play Games] leaderboards:", printed[printed.Count - 2]);
+        Commands.Key(KeyCode.Escape);
         Commands.Wait(0.1f);
         Assert.Equal("menu", Application.loadedLevelName);
         Assert.True(Active("StagesPane"));
