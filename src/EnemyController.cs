@@ -505,8 +505,11 @@ public class EnemyController : MonoBehaviour
         Destroy(explode, 3f);
         Destroy(base.gameObject, 3f);
 
-		audioSources[0].clip = explodeClips[Random.Range(0, explodeClips.Length)];
-		audioSources[0].Play();
+		// The enemy is inactive now and its sources are silent, so the debris plays the sound.
+		AudioSource explodeSource = explode.AddComponent<AudioSource>();
+		explodeSource.volume = audioSources[0].volume;
+		explodeSource.clip = explodeClips[Random.Range(0, explodeClips.Length)];
+		explodeSource.Play();
 
 		RemoveFromNavi();
     }

@@ -196,7 +196,7 @@ public class GameInterface : MonoBehaviour
 		{
 			Global.mapFirst = true;
 		}
-		// Loads the menu asynchronously while Loading animates until the loader sets loaderDone.
+		// Loads the menu asynchronously while Loading animates until the menu replaces this scene.
 		Application.LoadLevelAsync("menu");
 		StartCoroutine(Loading());
 	}
@@ -294,7 +294,7 @@ public class GameInterface : MonoBehaviour
 		loadingWindow.SetActive(true);
 
 		int count = 0;
-		while(!Global.loaderDone)
+		while(true)
 		{
 			loadingText.text = LanguageData.GetText("LOADING");
 			// The dot count cycles 1, 2, 3, so the text goes "LOADING.", "LOADING..",

@@ -168,6 +168,8 @@ public class GunController : MonoBehaviour
 			shootEffect.SetActive(value: true);
 			// This value is computed here but only read in this line.
 			shootingTime = shootSoundPeriod / (float)shootAudioSources.Length;
+			// Coroutines of a touch lifted within one interval would otherwise fire beside the new ones.
+			StopAllCoroutines();
 			StartCoroutine(Shooting());
 			StartCoroutine(ShootingSound());
 			if (startAnimation)

@@ -128,7 +128,8 @@ public class MenuController : MonoBehaviour
         topBar.SetActive(false);
         panes[currentPainIndex].SetActive(false);
         loadingText.gameObject.SetActive(true);
-        while (!Global.loaderDone)
+        // The loader is done by now; the dots go on until the next scene replaces this one.
+        while (true)
         {
             loadingText.text = LanguageData.GetText("LOADING");
             for (int i = 0; i <= index % 3; i++)

@@ -264,13 +264,14 @@ public class ResultWindow : MonoBehaviour
     }
 
     /// <summary>
-    /// A bundle purchase closes the offer and continues the deferred action. A single-item purchase
-    /// picks the next item to offer.
+    /// A bundle purchase hides the item offer, closes the offer and continues the deferred action. A
+    /// single-item purchase picks the next item to offer.
     /// </summary>
     void PurchasePrize(ShopManager.PurchaseType type)
     {
         if (type == ShopManager.PurchaseType.all)
         {
+            SetPurchaseButtons();
             CloseOneTimeOffer();
         }
         else

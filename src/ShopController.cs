@@ -31,9 +31,9 @@ public class ShopController : MonoBehaviour {
         {
             if (leftButtons[i].transform.localPosition.x < minX)
             {
-                Vector3 pos = leftButtons[i].transform.position;
+                Vector3 pos = leftButtons[i].transform.localPosition;
                 pos.x = minX;
-                leftButtons[i].transform.position = pos;
+                leftButtons[i].transform.localPosition = pos;
             }
         }
 
@@ -41,9 +41,9 @@ public class ShopController : MonoBehaviour {
         {
             if (rightButtons[i].transform.localPosition.x > maxX)
             {
-                Vector3 pos = rightButtons[i].transform.position;
+                Vector3 pos = rightButtons[i].transform.localPosition;
                 pos.x = maxX;
-                rightButtons[i].transform.position = pos;
+                rightButtons[i].transform.localPosition = pos;
             }
         }
 
@@ -229,6 +229,11 @@ public class ShopController : MonoBehaviour {
     void OnTransactionsRestored(bool success)
     {
         if (success) UpdateButtons();
+    }
+
+    void OnDestroy()
+    {
+        Unibiller.onTransactionsRestored -= OnTransactionsRestored;
     }
 
     void BuyRight()

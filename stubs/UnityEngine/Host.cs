@@ -302,6 +302,11 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.owner == owner && i.method == method);
         }
 
+        internal static void StopAllCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine routine in coroutines) if (routine.owner == owner) routine.done = true;
+        }
+
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine coroutine = new Coroutine(owner, routine);

@@ -232,6 +232,11 @@ namespace UnityEngine
         {
             return StartCoroutine((IEnumerator)Host.Call(this, methodName, true, new object[0]));
         }
+
+        public void StopAllCoroutines()
+        {
+            Host.StopAllCoroutines(this);
+        }
     }
 
     public class Transform : Component, IEnumerable
