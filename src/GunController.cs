@@ -74,21 +74,21 @@ public class GunController : MonoBehaviour
 	{
 		currentClipSize = clipSize;
 		base.animation.wrapMode = WrapMode.Loop;
-		base.animation.Play("Idle");
-		float @float = UnityEngine.PlayerPrefs.GetFloat(Global.PlayerPrefsName.soundVolume, 0.5f);
+		base.animation.Play(idle);
+		float soundVolume = PlayerPrefs.GetFloat(Global.PlayerPrefsName.soundVolume, 0.5f);
 		shootAudioSources = new AudioSource[shootSourceCount];
 		for (int i = 0; i < shootSourceCount; i++)
 		{
 			shootAudioSources[i] = base.gameObject.AddComponent<AudioSource>();
 			shootAudioSources[i].clip = shootClip;
-			shootAudioSources[i].volume = @float;
+			shootAudioSources[i].volume = soundVolume;
 		}
 		reloadAudioSource = base.gameObject.AddComponent<AudioSource>();
 		reloadAudioSource.clip = reloadClip;
-		reloadAudioSource.volume = @float;
+		reloadAudioSource.volume = soundVolume;
 		reverbAudioSource = base.gameObject.AddComponent<AudioSource>();
 		reverbAudioSource.clip = reverbClip;
-		reverbAudioSource.volume = @float;
+		reverbAudioSource.volume = soundVolume;
 		GameInterface.instance.SetGunProgress(1f, clipSize);
 	}
 
@@ -98,22 +98,22 @@ public class GunController : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool fireTouch = false;
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			// Only touches in the rightmost third of the screen fire; with integer division a
 			// width of 1000 gives a threshold of 666.
-			if (Input.GetTouch(i).position.x >= (float)(Screen.width / 3 * 2))
+			if (Input.GetTouch(i).position.x >= Screen.width / 3 * 2)
 			{
-				flag = true;
+				fireTouch = true;
 				break;
 			}
 		}
-		if (flag && !shooting)
+		if (fireTouch && !shooting)
 		{
 			StartShooting();
 		}
-		else if (!flag && shooting)
+		else if (!fireTouch && shooting)
 		{
 			StopShooting();
 		}
@@ -123,12 +123,12 @@ public class GunController : MonoBehaviour
 		}
 		// Reload progress follows the Reload clip length, not the reloadTime field's inspector
 		// value, which is reset to zero on each reload.
-		if (reloadTime < base.animation.GetClip("Reload").length)
+		if (reloadTime < base.animation.GetClip(reload).length)
 		{
-			float num = reloadTime / base.animation.GetClip("Reload").length;
+			float progress = reloadTime / base.animation.GetClip(reload).length;
 			// Example: halfway through the clip with clipSize 100 shows 50 rounds refilled.
-			int count = (int)(num * (float)clipSize);
-			GameInterface.instance.SetGunProgress(num, count);
+			int count = (int)(progress * clipSize);
+			GameInterface.instance.SetGunProgress(progress, count);
 		}
 		else
 		{
@@ -165,19 +165,19 @@ public class GunController : MonoBehaviour
 		startShootTime = Time.time;
 		if (!reloading)
 		{
-			shootEffect.SetActive(value: true);
+			shootEffect.SetActive(true);
 			// This value is computed here but only read in this line.
-			shootingTime = shootSoundPeriod / (float)shootAudioSources.Length;
+			shootingTime = shootSoundPeriod / shootAudioSources.Length;
 			// Coroutines of a touch lifted within one interval would otherwise fire beside the new ones.
 			StopAllCoroutines();
 			StartCoroutine(Shooting());
 			StartCoroutine(ShootingSound());
 			if (startAnimation)
 			{
-				base.animation.Play("Start");
+				base.animation.Play(start);
 				// PlayShootAnimation checks the state again because shooting may stop or reload
 				// may begin during the Start clip.
-				Invoke("PlayShootAnimation", base.animation.GetClip("Start").length);
+				Invoke("PlayShootAnimation", base.animation.GetClip(start).length);
 			}
 			else
 			{
@@ -190,7 +190,7 @@ public class GunController : MonoBehaviour
 	{
 		if (shooting && !reloading)
 		{
-			base.animation.Play("Shoot");
+			base.animation.Play(shoot);
 		}
 	}
 
@@ -201,7 +201,7 @@ public class GunController : MonoBehaviour
 			Shoot();
 			// Fire interval spreads one clip across clipTime, for example 3 s / 100 gives one shot
 			// every 0.03 s.
-			yield return new WaitForSeconds(clipTime / (float)clipSize);
+			yield return new WaitForSeconds(clipTime / clipSize);
 		}
 	}
 
@@ -210,10 +210,10 @@ public class GunController : MonoBehaviour
 		shooting = false;
 		if (!reloading)
 		{
-			shootEffect.SetActive(value: false);
+			shootEffect.SetActive(false);
 			reverbAudioSource.Play();
-			base.animation.Play("Stop");
-			Invoke("PlayIdleAnimation", base.animation.GetClip("Stop").length);
+			base.animation.Play(stop);
+			Invoke("PlayIdleAnimation", base.animation.GetClip(stop).length);
 		}
 	}
 
@@ -221,7 +221,7 @@ public class GunController : MonoBehaviour
 	{
 		if (!shooting && !reloading)
 		{
-			base.animation.Play("Idle");
+			base.animation.Play(idle);
 		}
 	}
 
@@ -262,24 +262,24 @@ public class GunController : MonoBehaviour
 			// used during a pause.
 			currentClipSize--;
 			Vector3 position = shootEffect.transform.position;
-			Vector3 vector = default(Vector3);
-			vector.x = Random.Range(0f - noise, noise);
-			vector.y = Random.Range(0f - noise, noise);
-			vector.z = Random.Range(0f - noise, noise);
+			Vector3 spread = default(Vector3);
+			spread.x = Random.Range(-noise, noise);
+			spread.y = Random.Range(-noise, noise);
+			spread.z = Random.Range(-noise, noise);
 			// Noise is added in local space before transforming, so the spread stays relative to
 			// the gun's facing.
-			Vector3 vector2 = base.transform.TransformDirection(Vector3.forward + vector);
+			Vector3 direction = base.transform.TransformDirection(Vector3.forward + spread);
 			Quaternion rotation = base.transform.rotation;
-			if ((bool)missleObject)
+			if (missleObject)
 			{
-				GameObject gameObject = Object.Instantiate(missleObject, position, rotation) as GameObject;
-				if ((bool)gameObject.GetComponent<MissleController>())
+				GameObject missle = Object.Instantiate(missleObject, position, rotation) as GameObject;
+				if (missle.GetComponent<MissleController>())
 				{
-					gameObject.GetComponent<MissleController>().damage = damage;
+					missle.GetComponent<MissleController>().damage = damage;
 				}
-				if ((bool)gameObject.rigidbody)
+				if (missle.rigidbody)
 				{
-					gameObject.rigidbody.AddForce(vector2 * shootForce);
+					missle.rigidbody.AddForce(direction * shootForce);
 				}
 			}
 			// Reload sets reloading, which ends both coroutines at their next loop check.
@@ -287,7 +287,7 @@ public class GunController : MonoBehaviour
 			{
 				Reload();
 			}
-			GameInterface.instance.SetGunProgress((float)currentClipSize / (float)clipSize, currentClipSize);
+			GameInterface.instance.SetGunProgress((float)currentClipSize / clipSize, currentClipSize);
 		}
 	}
 
@@ -296,10 +296,10 @@ public class GunController : MonoBehaviour
 		reloading = true;
 		// Reload plays once so the clip ends; EndReload restores Loop for Idle and Shoot.
 		base.animation.wrapMode = WrapMode.Once;
-		base.animation.Play("Reload");
+		base.animation.Play(reload);
 		reloadAudioSource.Play();
 		reverbAudioSource.Play();
-		shootEffect.SetActive(value: false);
+		shootEffect.SetActive(false);
 		reloadTime = 0f;
 	}
 
@@ -317,7 +317,7 @@ public class GunController : MonoBehaviour
 		}
 		else
 		{
-			base.animation.Play("Idle");
+			base.animation.Play(idle);
 		}
 	}
 
