@@ -17,32 +17,32 @@ public static class ContentData
 		if (!init)
 		{
 			TextAsset textAsset = Resources.Load("LevelData/levels") as TextAsset;
-			string[] array = textAsset.text.Split('\n');
-			for (int i = 3; i < array.Length; i++)
+			string[] lines = textAsset.text.Split('\n');
+			for (int i = startLine; i < lines.Length; i++)
             {
-				string[] array2 = array[i].Split('\t');
+				string[] columns = lines[i].Split('\t');
 				int id;
-                int.TryParse(array2[0], out id);
+                int.TryParse(columns[0], out id);
                 // The first row always starts a level. Later rows start a new level only if their
                 // ID is larger than the previous level's; otherwise they add a wave to it. An
                 // unparsable ID reads as 0.
-                if (i == 3 || id > ((LevelData)levels[levels.Count - 1]).GetLevelID())
+                if (i == startLine || id > ((LevelData)levels[levels.Count - 1]).GetLevelID())
                 {
 					LevelData levelData = new LevelData(id);
                     levels.Add(levelData);
                 }
-                ((LevelData)levels[levels.Count - 1]).AdWave(array[i]);
+                ((LevelData)levels[levels.Count - 1]).AddWave(lines[i]);
             }
 
 			textAsset = Resources.Load("LevelData/survival") as TextAsset;
-			array = textAsset.text.Split('\n');
+			lines = textAsset.text.Split('\n');
 			// Sized to every line after the headers, so each of those lines becomes one wave.
-			survivalWaves = new WaveData[array.Length - 3];
+			survivalWaves = new WaveData[lines.Length - startLine];
 			int u = 0;
-			for (int i = 3; i < array.Length; i++)
+			for (int i = startLine; i < lines.Length; i++)
 			{
 				WaveData wave = new WaveData();
-				wave.Initialize(array[i]);
+				wave.Initialize(lines[i]);
 				survivalWaves[u++] = wave;
 			}
             init = true;

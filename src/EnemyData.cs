@@ -33,11 +33,11 @@ public class EnemyData
         int.TryParse(pnt, out this.points);
         // Spawn IDs are separated by ';', so "1;3;4" gives {1, 3, 4}. An empty column gives a
         // single 0.
-        string[] array = spawn.Split(';');
-        this.spawnID = new int[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        string[] spawnIDs = spawn.Split(';');
+        this.spawnID = new int[spawnIDs.Length];
+        for (int i = 0; i < spawnIDs.Length; i++)
         {
-            int.TryParse(array[i], out this.spawnID[i]);
+            int.TryParse(spawnIDs[i], out this.spawnID[i]);
         }
     }
 

@@ -14,7 +14,7 @@ public class LevelData
         this.levelID = id;
     }
 
-    public void AdWave(string data)
+    public void AddWave(string data)
     {
         WaveData wave = new WaveData();
         wave.Initialize(data);

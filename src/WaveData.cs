@@ -15,26 +15,23 @@ public class WaveData
 
 	public void Initialize(string data)
 	{
-		string[] array = data.Split(new char[]
-		{
-			'\t'
-		});
+		string[] columns = data.Split('\t');
 		// Column 0 is not read here. Columns 1–4 hold probability, spawn period, new-wave period
 		// and the on-screen enemy limit.
-		float.TryParse(array[1], out this.probability);
-		float.TryParse(array[2], out this.spawnPeriod);
-		float.TryParse(array[3], out this.newWavePeriod);
-		int.TryParse(array[4], out this.maxEnemyInScene);
+		float.TryParse(columns[1], out this.probability);
+		float.TryParse(columns[2], out this.spawnPeriod);
+		float.TryParse(columns[3], out this.newWavePeriod);
+		int.TryParse(columns[4], out this.maxEnemyInScene);
 		
 		// From column 5, each run of 10 columns is one enemy, and a run whose count is 0 or
 		// unparsable is skipped. With 27 columns, runs start at 5 and 15.
-		for (int i = 5; i < array.Length - 2; i += 10)
+		for (int i = 5; i < columns.Length - 2; i += 10)
 		{
 			int count;
-			int.TryParse(array[i + 1], out count);
+			int.TryParse(columns[i + 1], out count);
 			if (count > 0)
 			{
-				EnemyData enemy = new EnemyData(array[i], array[i + 1], array[i + 2], array[i + 3], array[i + 4], array[i + 5], array[i + 6], array[i + 7], array[i + 8], array[i + 9]);
+				EnemyData enemy = new EnemyData(columns[i], columns[i + 1], columns[i + 2], columns[i + 3], columns[i + 4], columns[i + 5], columns[i + 6], columns[i + 7], columns[i + 8], columns[i + 9]);
 				this.enemies.Add(enemy);
 			}
 		}
