@@ -54,22 +54,22 @@ public class CityController : MonoBehaviour
 		
 		// Replaces every scene lightmap with this single entry, so only lightmap index 0 stays
 		// valid.
-		var Lm = new LightmapData[1];
-		Lm[0] = new LightmapData();
+		var lightmaps = new LightmapData[1];
+		lightmaps[0] = new LightmapData();
 		
 		if(Global.currentLevelIndex < 10 || Global.survival)
 		{
-			Lm[0].lightmapFar = dayTex;
+			lightmaps[0].lightmapFar = dayTex;
 		}
 		else if(Global.currentLevelIndex < 20)
 		{
-			Lm[0].lightmapFar = sunsetTex;
+			lightmaps[0].lightmapFar = sunsetTex;
 		}
 		else
 		{
-			Lm[0].lightmapFar = fogTex;
+			lightmaps[0].lightmapFar = fogTex;
 		}
 		
-		LightmapSettings.lightmaps = Lm;
+		LightmapSettings.lightmaps = lightmaps;
 	}
 }

@@ -228,16 +228,14 @@ public class EnemyController : MonoBehaviour
 	        // at speed units per second.
 	        Vector3 dir = base.transform.position - this.targetPosition;
 	        Vector3 force = dir.normalized*this.speed*Time.deltaTime;
-	        var vector = base.transform.position;
-	        float num = Vector3.Distance(this.targetPosition, base.transform.position);
-	        if (num <= this.attackDistance)
+	        float distance = Vector3.Distance(this.targetPosition, base.transform.position);
+	        if (distance <= this.attackDistance)
 	        {
 	            this.StartAttack();
 	        }
 	        else
 	        {
-	            vector-= force;
-	            base.transform.position = vector;
+	            base.transform.position -= force;
 	        }
 	    }
 
@@ -408,8 +406,8 @@ public class EnemyController : MonoBehaviour
 		if (!Global.pause) {
 			this.hitReady = true;
 			if (hp > 0) {
-				float num = Vector3.Distance (this.targetPosition, base.transform.position);
-				if (num <= this.attackDistance) {
+				float distance = Vector3.Distance (this.targetPosition, base.transform.position);
+				if (distance <= this.attackDistance) {
 					this.StartAttack ();
 				} else {
 					Move ();
@@ -446,9 +444,9 @@ public class EnemyController : MonoBehaviour
 
 	private void Dead()
     {
-        int num = Random.Range(0, this.deadAnim.Length);
+        int index = Random.Range(0, this.deadAnim.Length);
 		animator.speed = 1f;
-        this.animator.Play(this.deadAnim[num]);
+        this.animator.Play(this.deadAnim[index]);
         // Removing the collider stops further hits on the corpse.
         Destroy(base.GetComponent<BoxCollider>());
         Invoke("DestroyAfterClip", 0.1f);

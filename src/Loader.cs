@@ -7,7 +7,7 @@ public class Loader : MonoBehaviour
     // References
     public TextMesh loadingText;
 
-    bool brik;
+    bool privacyPolicyClosed;
 
     public float adLoadTimeout = 5f;
 
@@ -31,14 +31,14 @@ public class Loader : MonoBehaviour
 
 	void OnClose(bool b)
 	{
-		brik = true;
+		privacyPolicyClosed = true;
 	}
 
     // Coroutines
     IEnumerator Load()
     {
 #if UNITY_IOS || UNITY_ANDROID
-        while (!brik)
+        while (!privacyPolicyClosed)
         {
             yield return null;
         }

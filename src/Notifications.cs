@@ -34,12 +34,12 @@ public static class Notifications
 
     static void CreateNotificationNextWeekday(DayOfWeek day, int hour, int id = 0)
     {
-        DateTime nearestFriday = NearestDay(day, hour);
+        DateTime nearestDay = NearestDay(day, hour);
         // Less than 4 hours away, or already past on the same day, moves the reminder one week
         // later.
-        if ((nearestFriday - DateTime.Now).TotalHours < 4)//если уже близко, добавить неделю
-            nearestFriday = nearestFriday.AddDays(7);
-        CreateNotification(nearestFriday, defaultTitle, defaultMessage, id);
+        if ((nearestDay - DateTime.Now).TotalHours < 4)//если уже близко, добавить неделю
+            nearestDay = nearestDay.AddDays(7);
+        CreateNotification(nearestDay, defaultTitle, defaultMessage, id);
     }
 
     static void CreateNotification(System.DateTime date, string title, string message, int id = 0)
@@ -53,8 +53,8 @@ public static class Notifications
         DateTime now = DateTime.Now;
         // Days until the target weekday, from 0 to 6. For example, from Wednesday (3) to Friday
         // (5): (5 - 3 + 7) % 7 = 2. The same day gives 0, even after the hour has passed.
-        int friday = ((int)dayOfWeek - (int)now.DayOfWeek + 7) % 7;
-        DateTime nextFriday = now.AddDays(friday);
-        return new DateTime(nextFriday.Year, nextFriday.Month, nextFriday.Day, hour, 0, 0, nextFriday.Kind);
+        int daysAhead = ((int)dayOfWeek - (int)now.DayOfWeek + 7) % 7;
+        DateTime nextDay = now.AddDays(daysAhead);
+        return new DateTime(nextDay.Year, nextDay.Month, nextDay.Day, hour, 0, 0, nextDay.Kind);
     }
 }

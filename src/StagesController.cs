@@ -245,26 +245,26 @@ public class StagesController : MonoBehaviour {
         Global.currentLevelIndex = currentStage;
         // Scene name is "sc" plus (stage % 10) + 1. For example, stage 13 loads "sc4". Stages 21,
         // 22, 25 and 26 map to other scenes from that default.
-        string str = "sc";
+        string sceneName = "sc";
         switch (currentStage)
         {
             case 21:
-                str += "2";
+                sceneName += "2";
                 break;
             case 22:
-                str += "1";
+                sceneName += "1";
                 break;
             case 25:
-                str += "6";
+                sceneName += "6";
                 break;
             case 26:
-                str += "5";
+                sceneName += "5";
                 break;
             default:
-                str += ((currentStage % 10) + 1).ToString();
+                sceneName += ((currentStage % 10) + 1).ToString();
                 break;
         }
-        MenuController.instance.LoadScene(str);
+        MenuController.instance.LoadScene(sceneName);
     }
     
     void Tier1()

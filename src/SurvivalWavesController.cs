@@ -34,9 +34,9 @@ public class SurvivalWavesController : WavesController {
 		for(int i=0;i<ContentData.GetSurvivalWavesCount();i++)
 		{
 			
-			Wave w = new Wave(ContentData.GetSurvivalWave(i));
-			waves.Add(w);
-			totalProbability += w.GetPropability();
+			Wave wave = new Wave(ContentData.GetSurvivalWave(i));
+			waves.Add(wave);
+			totalProbability += wave.GetPropability();
 		}
 		
 		

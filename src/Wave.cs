@@ -80,14 +80,14 @@ public class Wave{
 					string path = "Prefabs/Enemies/Zombie";
 					path += e.enemyData.GetEnemyID().ToString();
 					GameObject obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>(path));
-					EnemyController cnt = obj.GetComponent<EnemyController>();
-					cnt.attackPeriod = e.enemyData.GetAttackPeriod();
+					EnemyController enemyController = obj.GetComponent<EnemyController>();
+					enemyController.attackPeriod = e.enemyData.GetAttackPeriod();
 					// Progress bonuses are added on top of the enemy's base stats.
-					cnt.damage = e.enemyData.GetDamage() + extraDamage;
-					cnt.hp = e.enemyData.GetHP() + extraHP;
-					cnt.speed = e.enemyData.GetSpeed();
-					cnt.attackDistance = e.enemyData.GetAttackDistance();
-					cnt.points = e.enemyData.GetPoints();
+					enemyController.damage = e.enemyData.GetDamage() + extraDamage;
+					enemyController.hp = e.enemyData.GetHP() + extraHP;
+					enemyController.speed = e.enemyData.GetSpeed();
+					enemyController.attackDistance = e.enemyData.GetAttackDistance();
+					enemyController.points = e.enemyData.GetPoints();
 					
 					WavesController.instance.spawns[index].Spawn(obj);
 					
