@@ -13,8 +13,7 @@ public class LangText : MonoBehaviour
 
         TextMesh tm = GetComponent<TextMesh>();
 
-        string str = LanguageData.GetText(tm.text);
-        tm.text = str;
+        tm.text = LanguageData.GetText(tm.text);
 
         Destroy(this);
     }

@@ -39,7 +39,7 @@ public class MissleController : MonoBehaviour
 		RaycastHit hitInfo;
 		// Layer mask 1024 limits the ray to layer 10; only hits carrying an EnemyController take
 		// damage, once: Start and the first Update can both hit before the destroy is done.
-		if (!hit && Physics.Raycast(base.transform.position, base.transform.forward, out hitInfo, Raylength, 1024) && (bool)hitInfo.collider && (bool)hitInfo.collider.gameObject.GetComponent<EnemyController>())
+		if (!hit && Physics.Raycast(base.transform.position, base.transform.forward, out hitInfo, Raylength, 1024) && hitInfo.collider && hitInfo.collider.gameObject.GetComponent<EnemyController>())
 		{
 			hit = true;
 			hitInfo.collider.gameObject.GetComponent<EnemyController>().SetDamage(damage);

@@ -61,10 +61,7 @@ public class Navigator : MonoBehaviour
                         dots[i].transform.parent = map.transform;
                     }
 
-                    float x = pos.x;
-                    float y = pos.y;
-                    float z = -0.1f;
-                    dots[i].transform.localPosition = new Vector3(x, y, z);
+                    dots[i].transform.localPosition = new Vector3(pos.x, pos.y, -0.1f);
                 }
             }
             else

@@ -9,11 +9,10 @@ public static class NotificationsAndroid
 
 	static NotificationsAndroid()
 	{
-		DateTime dateTime = new DateTime(1970, 1, 1);
 		// The epoch is shifted by the current local-to-UTC offset, so local DateTime values become
 		// epoch milliseconds; the offset is taken once at type load and later offset changes are
 		// not reflected.
-		startTime = dateTime.AddHours((DateTime.Now - DateTime.UtcNow).TotalHours);
+		startTime = new DateTime(1970, 1, 1).AddHours((DateTime.Now - DateTime.UtcNow).TotalHours);
 	}
 
 	public static void Init()

@@ -95,7 +95,7 @@ public class PlayerController : MonoBehaviour
 		for(int i = 0; i < Input.touchCount; i++)
 		{
 			Touch touch = Input.GetTouch(i);
-			if(touch.position.x < (float)(Screen.width / 3 * 2))
+			if(touch.position.x < Screen.width / 3 * 2)
 			{
 				if(touch.fingerId == lookFingerId)
 				{

@@ -133,8 +133,7 @@ public class ShopController : MonoBehaviour {
                 // lock and 3 min 15 s elapsed, the text is "06:45". Hours never appear in the
                 // text.
                 deltaTime = Global.lockTime - deltaTime;
-                string t = string.Format("{0:D2}:{1:D2}", deltaTime.Minutes, deltaTime.Seconds);
-                leftButtons[1].SetText(t);
+                leftButtons[1].SetText(string.Format("{0:D2}:{1:D2}", deltaTime.Minutes, deltaTime.Seconds));
             }
             else
             {
@@ -151,8 +150,7 @@ public class ShopController : MonoBehaviour {
             {
                 TimeSpan deltaTime = ShopManager.instace.GetDeltaTime(time);
                 deltaTime = Global.lockTime - deltaTime;
-                string t = string.Format("{0:D2}:{1:D2}", deltaTime.Minutes, deltaTime.Seconds);
-                rightButtons[1].SetText(t);
+                rightButtons[1].SetText(string.Format("{0:D2}:{1:D2}", deltaTime.Minutes, deltaTime.Seconds));
             }
             else
             {
