@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/JOBS.md, in its order.
+// One test a job that the game offers, from the start to the look and feel.
 public class JobTests : GameTest
 {
     [Fact]
